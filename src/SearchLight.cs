@@ -242,12 +242,6 @@ public class SearchLight : MonoBehaviour {
 	
 	Transform NextPoint()
 	{
-		if (sessionPoints.Count == 0){
-			// sessionPoints becomes the same list as usedPoints, so the clear empties both; an
-			// exhausted session gets no points back.
-			sessionPoints = usedPoints;
-			usedPoints.Clear();
-		}
 		List<Transform> nextPoints = new List<Transform>();
 		// nextPoints is the same list as sessionPoints, so the RemoveAt shrinks the session
 		// directly.
@@ -259,6 +253,12 @@ public class SearchLight : MonoBehaviour {
 		nextPoints.RemoveAt(i);
 		
 		sessionPoints = nextPoints;
+		if (sessionPoints.Count == 0){
+			// When the session's points run out, the used points come back, so the light keeps
+			// sweeping them.
+			sessionPoints.AddRange(usedPoints);
+			usedPoints.Clear();
+		}
 		stepTime = Time.time+stepInterval;
 
 		return nextPoint;
