@@ -242,17 +242,11 @@ public class SearchLight : MonoBehaviour {
 	
 	Transform NextPoint()
 	{
-		List<Transform> nextPoints = new List<Transform>();
-		// nextPoints is the same list as sessionPoints, so the RemoveAt shrinks the session
-		// directly.
-		nextPoints = sessionPoints;
-		
-		int i = Random.Range(0, nextPoints.Count);
-		Transform nextPoint = nextPoints[i];
+		int i = Random.Range(0, sessionPoints.Count);
+		Transform nextPoint = sessionPoints[i];
 		usedPoints.Add(nextPoint);
-		nextPoints.RemoveAt(i);
+		sessionPoints.RemoveAt(i);
 		
-		sessionPoints = nextPoints;
 		if (sessionPoints.Count == 0){
 			// When the session's points run out, the used points come back, so the light keeps
 			// sweeping them.
