@@ -105,7 +105,7 @@ public class SentryGun : MonoBehaviour {
 				}
 			Vector3 fwd = vRotationObject.TransformDirection(Vector3.forward);
 			// Fires only while aim is within shootAngleDistance degrees and not busy; after
-			// GunEmpty, busy stays set here since nothing shown clears it.
+			// GunEmpty, busy stays set until a Reloading message has run its reload time.
 			if (Vector3.Angle(fwd, difference) < shootAngleDistance && !busy){ // Стрельба - если через raycast виден цель
 				// Inside the burst window: jitter aim by up to ±0.2 of inaccuracy degrees on each
 				// axis, then fire.
