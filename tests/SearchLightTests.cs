@@ -68,14 +68,14 @@ public class SearchLightTests
 	[Fact]
 	public void StaysOff_ByDayOrInCavesOrWhileAQuestIsActive()
 	{
-		Action<GameObject>[] keepOff = {
-			player => LevelStatus.skySystem.time = 0.5f,
-			player => LevelStatus.skySystem.caves = true,
-			player => LevelStatus.gameStatus.quests = new[] { new GameObject("Quest") },
+		Action[] keepOff = {
+			() => LevelStatus.skySystem.time = 0.5f,
+			() => LevelStatus.skySystem.caves = true,
+			() => LevelStatus.gameStatus.quests = new[] { new GameObject("Quest") },
 		};
-		foreach (Action<GameObject> setting in keepOff){
-			GameObject player = Level.New(new Vector3(0, 1, 12));
-			setting(player);
+		foreach (Action setting in keepOff){
+			Level.New(new Vector3(0, 1, 12));
+			setting();
 			SearchLight light = Light(new Vector3(0, 0, 10));
 			light.troopers = Troopers(2, 2, "Trooper");
 			light.troopersProbability = 1;
